@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MonkeyCache.FileStore;
 using ReimbursementApp.DB;
-using static Xamarin.Forms.Expander;
 
 namespace ReimbursementApp
 {

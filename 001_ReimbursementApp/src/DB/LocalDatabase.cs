@@ -48,8 +48,7 @@ namespace ReimbursementApp.DB
         /// <returns></returns>
         public Task<CustomerDto> GetCustomerSetting()
         {
-            // Returns null when nothing has been saved; only the first row is read, however many
-            // the table holds.
+            // Returns null when nothing has been saved; the table holds the one row with Id 1.
             return database.Table<CustomerDto>().FirstOrDefaultAsync(); ;
         }
 

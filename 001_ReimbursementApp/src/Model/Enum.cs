@@ -60,4 +60,14 @@ namespace ReimbursementApp.Model
         /// </summary>
         Exception,
     }
+
+    /// <summary>
+    /// 搜尋方式; the names are the values SearchPage takes.
+    /// </summary>
+    public enum SearchType
+    {
+        CancerType,
+        DrugName,
+        Program,
+    }
 }

@@ -39,7 +39,7 @@ namespace ReimbursementApp.Pages
                     Services.ContentService contentServices = new Services.ContentService();
                     var getPageContent = await contentServices.GetPageContentItemByIdAsync(711);
                     ContentDto content = await App.LocalDB.GetPageContentByIdAsync(711);
-                    if (getPageContent.Status == Model.ResponseStatus.Success)
+                    if (getPageContent.Status == Model.Status.Ok)
                     {
                         // An existing row is updated in place so there is never a second row for
                         // this page.

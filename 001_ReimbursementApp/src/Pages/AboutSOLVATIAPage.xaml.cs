@@ -7,7 +7,6 @@ using Telerik.XamarinForms.Common;
 using Telerik.XamarinForms.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ReimbursementApp.Properties;
 using LabelHtml.Forms.Plugin.Abstractions;
 using Xamarin.Essentials;
 using Microsoft.AppCenter.Crashes;
@@ -62,7 +61,7 @@ namespace ReimbursementApp.Pages
 
                     // On any non-success status the local copy is left untouched, so the page
                     // falls back to whatever was cached earlier.
-                    if (getPageContent.Status == MobileApiStatus.Success)
+                    if (getPageContent.Status == Status.Ok)
                         {
                             //Update local db with new data
                             if (pageContent != null && getPageContent.Data != null)

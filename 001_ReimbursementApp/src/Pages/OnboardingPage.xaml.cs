@@ -168,7 +168,7 @@ namespace ReimbursementApp.Pages
                     //local cache (sqlite) if newer content is here
                     MobileAPIResponse<Model.PageContent> getPageContent = await contentService.GetPageContentItemByIdAsync(pageid);
 
-                    if (getPageContent.Status == ResponseStatus.Success)
+                    if (getPageContent.Status == Status.Ok)
                     {
                         // Get local content list
                         ContentDto localPageContent = await App.LocalDB.GetPageContentByIdAsync(pageid);
@@ -229,7 +229,7 @@ namespace ReimbursementApp.Pages
                     // method is async.
                     MobileAPIResponse<List<Asset>> contentResponse = reimbursementService.GetAssetList();
 
-                    if (contentResponse.Status == ResponseStatus.Success && contentResponse.Data != null)
+                    if (contentResponse.Status == Status.Ok && contentResponse.Data != null)
                     {
                         Barrel.Current.Add(key: "ReimbursementAssetData",
                         data: contentResponse.Data,
@@ -258,7 +258,7 @@ namespace ReimbursementApp.Pages
 
                     MobileAPIResponse<List<Model.Reimbursement>> contentResponse = reimbursementService.GetReimbursementDiseaseList();
 
-                    if (contentResponse.Status == ResponseStatus.Success && contentResponse.Data != null)
+                    if (contentResponse.Status == Status.Ok && contentResponse.Data != null)
                     {
                         // Cached only on a successful, non-null response; offline or on failure,
                         // whatever earlier run left under this key stays until it expires after 30
@@ -295,7 +295,7 @@ namespace ReimbursementApp.Pages
 
                     MobileAPIResponse<List<MemberInstitution>> memberList = await committeeService.GetAllMemberInstitutionsAsync();
 
-                    if (memberList.Status == ResponseStatus.Success && memberList.Data != null)
+                    if (memberList.Status == Status.Ok && memberList.Data != null)
                     {
                         // remove local data
                         List<MemberInstitutionDto> localMemberList = await App.LocalDB.GetAllMemberInstitutionsAsync();
@@ -353,7 +353,7 @@ namespace ReimbursementApp.Pages
 
                     MobileAPIResponse<List<Model.Reimbursement>> reimbursementByDrugsList = reimbursementService.GetReimbursementByDrugs();
 
-                    if (reimbursementByDrugsList.Status == ResponseStatus.Success && reimbursementByDrugsList.Data != null)
+                    if (reimbursementByDrugsList.Status == Status.Ok && reimbursementByDrugsList.Data != null)
                     {
                         // add reimbursement by drugs data to cache
                         Barrel.Current.Add(key: "ReimbursementByDrugs",

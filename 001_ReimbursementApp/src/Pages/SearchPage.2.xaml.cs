@@ -13,7 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ReimbursementApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
         private Label SearchTitle;
@@ -39,7 +38,7 @@ namespace ReimbursementApp.Pages
             Resources = new ResourceDictionary();
 
             var webviewHeight = new OnPlatform<double> { Android = 2000d, iOS = 700d };
-            Resources.Add("webviewHeight", webviewHeight);
+            Resources.Add("webviewHeight", (double)webviewHeight);
 
             var groupHeaderLength = new OnPlatform<double> { Android = -1d, iOS = 80d };
             Resources.Add("GroupHeaderLength", groupHeaderLength);
@@ -209,13 +208,13 @@ namespace ReimbursementApp.Pages
             {
                 GroupHeaderLength = groupHeaderLength
             };
-            listView.GroupHeaderTemplate = new DataTemplate(LoadCancerTypeGroupHeaderTemplate);
-            listView.ItemTemplate = new DataTemplate(LoadCancerTypeItemTemplate);
+            listView.GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate);
+            listView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             listGrid.Children.Add(listView);
 
             druglistView = new RadListView { StyleId = "druglistView" };
             druglistView.SetBinding(RadListView.ItemsSourceProperty, "SearchResults");
-            druglistView.ItemTemplate = new DataTemplate(LoadDrugItemTemplate);
+            druglistView.ItemTemplate = CreateSearchResultTemplate();
             listGrid.Children.Add(druglistView);
 
             reimbursementlistView = new RadListView { StyleId = "reimbursementlistView" };
@@ -228,8 +227,8 @@ namespace ReimbursementApp.Pages
             {
                 GroupHeaderLength = groupHeaderLength
             };
-            reimbursementlistView.GroupHeaderTemplate = new DataTemplate(LoadReimbursementGroupHeaderTemplate);
-            reimbursementlistView.ItemTemplate = new DataTemplate(LoadReimbursementItemTemplate);
+            reimbursementlistView.GroupHeaderTemplate = CreateGroupHeaderTemplate();
+            reimbursementlistView.ItemTemplate = CreateAssetItemTemplate();
             listGrid.Children.Add(reimbursementlistView);
 
             contentGrid.Children.Add(listGrid);
@@ -237,126 +236,6 @@ namespace ReimbursementApp.Pages
             mainGrid.Children.Add(keyboardView);
 
             Content = mainGrid;
-        }
-
-        protected override void OnAppearing()
-        {
-            ViewModel.OnAppearing();
-        }
-
-        protected override void OnDisappearing()
-        {
-            ViewModel.OnDisappearing();
-        }
-
-        private SearchViewModel ViewModel
-        {
-            // This is null when the BindingContext is not a SearchViewModel, and OnAppearing and
-            // OnDisappearing then throw.
-            get => BindingContext as SearchViewModel;
-        }
-
-        private void SegmentControl_SelectionChanged(object sender, Telerik.XamarinForms.Common.ValueChangedEventArgs<int> e)
-        {
-
-            // The indexes follow the order of the segment control's ItemsSource: 0 is Cancer Type,
-            // 1 Drug Name, 2 Reimbursement. Reordering that array changes which list each case
-            // shows.
-            switch (e.NewValue)
-            {
-                // Cancer Type
-                case 0:
-                    {
-                        listView.IsVisible = true;
-                        druglistView.IsVisible = false;
-                        reimbursementlistView.IsVisible = false;
-                        acv.Watermark = "Search";
-                        break;
-                    }
-                // Drug
-                case 1:
-                    {
-                        listView.IsVisible = false;
-                        druglistView.IsVisible = true;
-                        reimbursementlistView.IsVisible = false;
-                        acv.Watermark = "Search";
-                        break;
-                    }
-                // Reimbursement
-                case 2: {
-                        listView.IsVisible = false;
-                        druglistView.IsVisible = false;
-                        reimbursementlistView.IsVisible = true;
-                        acv.Watermark = "Disease or Comorbidity Name";
-                        break;
-                    }
-            }
-        }
-
-        /// <summary>
-        /// Grouping follows the search text. An empty term clears the grouping of the list for the
-        /// selected segment, so its results show as a flat list; a non-empty term restores it. If
-        /// no segment is selected, nothing changes.
-        /// </summary>
-        private void SearchView_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            if (segmentControl.SelectedIndex == 0)
-            {
-                if (String.IsNullOrEmpty(e.NewTextValue))
-                {
-                    // The grouping for this list is set up in the constructor, so it is restored
-                    // here after being cleared.
-                    listView.GroupDescriptors.Clear();
-                }
-                else
-                {
-                    // Typing fires this on every keystroke, so the descriptor is added only when
-                    // none exists, which keeps one group level instead of stacking duplicates.
-                    if (listView.GroupDescriptors.Count == 0)
-                    {
-                        listView.GroupDescriptors.Add(new PropertyGroupDescriptor()
-                        {
-                            PropertyName = "ReimbursementGroupSortOrder"
-                        });
-                    }
-                        
-                }
-            }
-            if(segmentControl.SelectedIndex == 1)
-            {
-                if (String.IsNullOrEmpty(e.NewTextValue))
-                {
-                    druglistView.GroupDescriptors.Clear();
-                }
-                else
-                {
-                    if (druglistView.GroupDescriptors.Count == 0)
-                    {
-                        druglistView.GroupDescriptors.Add(new PropertyGroupDescriptor()
-                        {
-                            PropertyName = "ProgramName"
-                        });
-                    }
-                }
-            }
-
-            if (segmentControl.SelectedIndex == 2)
-            {
-                if (String.IsNullOrEmpty(e.NewTextValue))
-                {
-                    reimbursementlistView.GroupDescriptors.Clear();
-                }
-                else
-                {
-                    if (reimbursementlistView.GroupDescriptors.Count == 0)
-                    {
-                        reimbursementlistView.GroupDescriptors.Add(new PropertyGroupDescriptor()
-                        {
-                            PropertyName = "ProgramName"
-                        });
-                    }
-                }
-            }
         }
 
     }

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ReimbursementApp.Control;
 using ReimbursementApp.Converters;
-using ReimbursementApp.Models;
 using ReimbursementApp.Services;
 using ReimbursementApp.View;
 using ReimbursementApp.ViewModels;
@@ -17,73 +16,9 @@ using Telerik.XamarinForms.Input;
 using Telerik.XamarinForms.Primitives;
 
 namespace ReimbursementApp.Pages {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Pages\\SearchPage.xaml")]
 	public partial class SearchPage : ContentPage {
-	    global::Xamarin.Forms.ListView drugListView;
 		public enum warningtype { Ok = 0, Issue = 1, Unknown = 2 };
-		public SearchPage ()
-		{
-			InitializeComponent ();
-		}
-
-		void BookmarkCommand(System.Object sender, System.EventArgs e)
-		{
-			try
-			{
-				// Reentrancy guard: a tap that arrives while a previous bookmark change is still
-				// running is dropped.
-				if (Settings.IsBusy.GetValueOrDefault())
-					return;
-				// Bookmarking only runs with full internet access. Limited or captive-portal
-				// access counts as offline and shows the connectivity alert.
-				if (Connectivity.NetworkAccess == NetworkAccess.Internet)
-				{
-					// This flag is cleared at the end of this branch and in the catch block, so a
-					// failure does not leave later taps blocked.
-					Settings.IsBusy = true;
-					Asset drug = (Asset)((XF.Material.Forms.UI.MaterialButton)sender).CommandParameter;
-					AssetService asService = new AssetService();
-					// IsBookmark is used as a flag: 0 means not bookmarked, and any other value is
-					// treated as bookmarked and gets removed.
-					if (drug.IsBookmark == 0)
-					{
-						// Adding a bookmark passes the whole item with true. Removing one passes
-						// only the id with false.
-						asService.SaveBookMarkAndRecentItem(AppScillConstant.FireBookMarkKey, drug, null, true);
-						drug.IsBookmark = 1;
-					}
-					else
-					{
-						asService.SaveBookMarkAndRecentItem(AppScillConstant.FireBookMarkKey, null, drug.AssetId, false);
-						drug.IsBookmark = 0;
-					}
-
-					// Clearing ItemsSource before reassigning the same list makes the ListView
-					// rebuild its cells, so the star fill picks up the changed IsBookmark.
-					drugListView.ItemsSource = null;
-					drugListView.ItemsSource = DrugSearchList;
-
-					Settings.IsBusy = false;
-				}
-				else
-				{
-					Settings.DisplayAlert("No Internet", ApplicationResource.ConnectivityIssue, "OK");
-				}
-			}
-			catch (Exception ex)
-			{
-				// Clear the busy flag first so the page stays usable after an error.
-				Settings.IsBusy = false;
-				var properties = new Dictionary<string, string>
-				{
-					{ AppScillConstant.Parameter, AppScillConstant.SearchBookMarkErrorMessage },
-					{ AppScillConstant.Method, System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName + System.Reflection.MethodBase.GetCurrentMethod() }
-				};
-				XFService.TrackError(ex, properties);
-				Settings.DisplayAlert(AppScillConstant.NoInternetTitle, ex.Message, "OK");
-			}
-		}
 
 		/// <summary>
 		/// Page resources take precedence. Otherwise the lookup falls back to the application

@@ -7,58 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ReimbursementApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
-        public SearchPage()
-        {
-            InitializeComponent();
-
-            // Check if page is set to Transactions or Employees
-
-            if (BindingContext is TransactionSearchViewModel)
-            {
-                GroupColumnWidth = "120";
-
-                // Transaction group keys are date strings, so they go through DatesConverter
-                // before display; other searches show the raw key.
-                var binding = new Binding("Transaction_Date", BindingMode.TwoWay, new DatesConverter());
-                groupHeaderTemplate.SetBinding(Label.TextProperty, binding);
-            }
-            else
-            {
-                GroupColumnWidth = "150";
-
-                var binding = new Binding("Key");
-                groupHeaderTemplate.SetBinding(Label.TextProperty, binding);
-            }
-
-            ((TransactionSearchViewModel)BindingContext).PageRelease += (s, e) =>
-            {
-                // Hide the page
-                if (e)
-                {
-                    SearchPage_Page.IsVisible = false;
-                }
-            };
-        }
-
-        protected override void OnNavigatedTo(NavigatedToEventArgs args)
-        {
-            base.OnNavigatedTo(args);
-            Page_LEAVE();
-        }
-
-        /// <summary>
-        /// Clears all three lists' selections so returning to the page starts with nothing
-        /// selected; a later pick of the same item then raises SelectionChanged again.
-        /// </summary>
-        void Page_LEAVE()
-        {
-            RadList_Search.SelectedItems.Clear();
-            RadList_Search_Groups.SelectedItems.Clear();
-            RadList_Search_Filter_Dates.SelectedItems.Clear();
-        }
 
         public string GroupColumnWidth { get; set; }
 
@@ -120,60 +70,6 @@ namespace ReimbursementApp.Pages
 
                 return border;
             });
-        }
-
-        private void RadList_SearchView_PullToRefreshTriggered(object sender, EventArgs e)
-        {
-            ((TransactionSearchViewModel)BindingContext).RefreshCommand.Execute(null);
-
-            // The refresh indicator is cleared as soon as the command is started, not when the
-            // reload finishes.
-            pullToRefresh.IsRefreshing = false;
-        }
-            
-        private void RadList_Search_SelectionChanged(object sender, ListViewSelectionChangedEventArgs e)
-        {
-            if ((TransactionSearchViewModel)((TransactionSearchViewModel)BindingContext) is null)
-            {
-                return;
-            }
-
-            // Selections made while the view model is loading are ignored, so picks raised by a
-            // list being filled are not passed on.
-            if (!((TransactionSearchViewModel)BindingContext).IsLoading)
-            {
-                var selectedItem = RadList_Search.SelectedItem as Object;
-
-                if (selectedItem != null)
-                {
-                    ((TransactionSearchViewModel)BindingContext).OnPickerSelected(selectedItem);
-                }
-            }
-        }
-
-        private void RadList_Dates_SelectionChanged(object sender, ListViewSelectionChangedEventArgs e)
-        {
-            if (!((TransactionSearchViewModel)BindingContext).IsLoading)
-            {
-                // The cast yields null for anything other than a KeyValue, and that null is still
-                // passed on, so OnDatePickerSelected must accept it.
-                var selectedItem = RadList_Search_Filter_Dates.SelectedItem as TelerikSystem.KeyValue;
-
-                ((TransactionSearchViewModel)BindingContext).OnDatePickerSelected(selectedItem);
-            }
-        }
-
-        private void RadList_Groups_SelectionChanged(object sender, ListViewSelectionChangedEventArgs e)
-        {
-            if (!((TransactionSearchViewModel)BindingContext).IsLoading)
-            {
-                var selectedItem = RadList_Search_Groups.SelectedItem as Object;
-
-                if (selectedItem != null)
-                {
-                    ((TransactionSearchViewModel)BindingContext).OnGroupSelected(selectedItem);
-                }
-            }
         }
 
         protected override void OnDisappearing()

@@ -8,58 +8,9 @@ using Telerik.XamarinForms.DataControls.ListView;
 
 namespace ReimbursementApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
-        public SearchPage()
-        {
-            InitializeComponent();
-            BindingContext = new SearchPageViewModel();
-        }
 
-
-        void BookmarkCommand(object sender, System.EventArgs args)
-        {
-            BindingContext = new SearchPageViewModel();
-        }
-
-        void OnClickPrepareDocumentItemOnClick(System.Object sender, System.EventArgs e)
-        {
-            // The view model is read before the main-thread hop, so the document starts from the
-            // search bound at tap time.
-            var vm = (SearchPageViewModel)BindingContext;
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                await Navigation.PushAsync(new PrepareDocument1st(vm.Search));
-            });
-        }
-
-        void BookmarkingOnlyCommand(object sender, System.EventArgs e)
-        {
-            var vm = (SearchPageViewModel)BindingContext;
-            // The filter is toggled by building a fresh view model with the flipped flag. Nothing
-            // else from the old view model is carried over.
-            BindingContext = new SearchPageViewModel() { ShowBookmarkingOnly = !vm.ShowBookmarkingOnly };
-        }
-
-        void ProgramNameWebView_Navigating(System.Object sender, Xamarin.Forms.WebNavigatingEventArgs e)
-        {
-            // Any link containing youtube.com opens the fixed constant URL outside the app and the
-            // in-cell navigation is cancelled. All other URLs load inside the web view.
-            var url = e.Url.ToString();
-            if (url.Contains("youtube.com"))
-            {
-                Device.OpenUri(new Uri(Constants.SAMPLE_YOUTUBE_URL2));
-                e.Cancel = true;
-            }
-        }
-
-        protected override void OnAppearing()
-        {
-            // This refreshes on every appearance, including the return from the document page.
-            base.OnAppearing();
-            ((SearchPageViewModel)BindingContext).Search.OnSearchCommand();
-        }
 
         /// <summary>
         /// Page resources take precedence over application resources. The application indexer

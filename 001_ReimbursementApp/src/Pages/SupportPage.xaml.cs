@@ -35,7 +35,7 @@ namespace ReimbursementApp.Pages
                     //get content from DB to compare content.
                     MobileAPIResponse<PageContent> getPageContent = await contentService.GetPageContentItemByIdAsync(728);
                     ContentDto contentDtoItem = await App.LocalDB.GetPageContentByIdAsync(728);
-                    if (getPageContent.Status == MobileAPIStatus.Success)
+                    if (getPageContent.Status == Status.Ok)
                     {
                         // An existing row is overwritten whenever the fetch succeeds with data; no
                         // LastUpdated comparison is made before writing.

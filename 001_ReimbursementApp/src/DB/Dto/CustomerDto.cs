@@ -6,8 +6,9 @@ namespace ReimbursementApp.DB.Dto
     public class CustomerDto
     {
         /// <summary>
-        /// This has no key attribute, so the table has no primary key.
+        /// The key, so InsertOrReplaceAsync replaces the one customer row instead of adding another.
         /// </summary>
+        [SQLite.PrimaryKey]
         public int Id { get; set; }
 
         /// <summary>
