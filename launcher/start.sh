@@ -2,7 +2,7 @@
 # Starts the mobile API stand-in (stubs/MobileApi) on its sample data, or on the data folder given
 # second, then the app on the device stand-in with its storage in the folder given first; the server
 # stops when the app ends. Commands (tap N, type TEXT, back, menu, network off|on, quit) are read
-# from the standard input.
+# from the standard input; NETWORK=off starts the phone with its network off.
 set -e
 cd "$(dirname "$0")/.."
 storage="$(realpath -m "${1:-device-storage}")"

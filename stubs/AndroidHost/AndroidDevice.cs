@@ -38,7 +38,7 @@ namespace AndroidHost
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Storage);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
             DeviceSide.NetworkAccess = NetworkAccess.Internet;
-            DeviceSide.OpenUri = uri => notices.Add("(the browser opens " + uri + ")");
+            DeviceSide.OpenUri = uri => notices.Add("(the browser opens " + uri.OriginalString + ")");
             DeviceSide.ComposeEmail = message => notices.Add(
                 $"(the mail app opens: to \"{string.Join(", ", message.To ?? new List<string>())}\", subject \"{message.Subject}\", {message.BodyFormat} body \"{message.Body}\")");
             Current = this;
@@ -61,12 +61,13 @@ namespace AndroidHost
         public bool Closed { get; private set; }
 
         /// <summary>
-        /// Runs the app as a person would: the screen is printed at the start and after each
-        /// command read from the input, until quit or the end of the input.
+        /// Runs the app as a person would, with the network on or off: the screen is printed at
+        /// the start and after each command read from the input, until quit or the end of the input.
         /// </summary>
-        public static void Run(Assembly app, string storageFolder, TextReader input, TextWriter output)
+        public static void Run(Assembly app, string storageFolder, bool online, TextReader input, TextWriter output)
         {
             var device = new AndroidDevice(storageFolder);
+            DeviceSide.NetworkAccess = online ? NetworkAccess.Internet : NetworkAccess.None;
             output.WriteLine(device.Start(app));
             output.WriteLine(Help);
             string command;
@@ -123,12 +124,14 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// Taps the first number on the first line of the screen that holds the text.
+        /// Taps the number that stands last before the text, on the first line of the screen that
+        /// holds it.
         /// </summary>
         public string Tap(string text)
         {
             var line = Shown.Split('\n').First(l => l.Contains(text));
-            return Do("tap " + Regex.Match(line, "\\[(\\d+)\\]").Groups[1].Value);
+            var before = line.Substring(0, line.IndexOf(text) + text.Length);
+            return Do("tap " + Regex.Matches(before, "\\[(\\d+)\\]").Cast<Match>().Last().Groups[1].Value);
         }
 
         internal void StartActivity(Intent intent)

@@ -52,8 +52,8 @@ namespace AndroidHost
         public override SynchronizationContext CreateCopy() => this;
 
         /// <summary>
-        /// Runs posted work until none has come for the quiet time, no HTTP request is open and the
-        /// thread pool has finished its work, so what the app started has come back.
+        /// Runs posted work until none has come for the quiet time, no HTTP request is open and no
+        /// work waits for the thread pool, so what the app started has come back.
         /// </summary>
         public void Settle(TimeSpan quiet, TimeSpan limit)
         {
@@ -64,12 +64,11 @@ namespace AndroidHost
                 var clock = Stopwatch.StartNew();
                 while (clock.Elapsed < limit)
                 {
-                    var poolWork = ThreadPool.CompletedWorkItemCount;
                     if (queue.TryTake(out var item, quiet))
                     {
                         Run(item);
                     }
-                    else if (Volatile.Read(ref httpRequestsOpen) == 0 && ThreadPool.PendingWorkItemCount == 0 && poolWork == ThreadPool.CompletedWorkItemCount)
+                    else if (Volatile.Read(ref httpRequestsOpen) == 0 && ThreadPool.PendingWorkItemCount == 0)
                     {
                         return;
                     }

@@ -305,6 +305,12 @@ namespace ReimbursementApp.Pages
                             await App.LocalDB.DeleteMemberInstitutionAsync(datum); //clear local information before storing new
                         }
 
+                        // store the new list for the offline branches below
+                        foreach (MemberInstitution member in memberList.Data)
+                        {
+                            await App.LocalDB.InsertOrReplaceMemberInstitutionsAsync(new MemberInstitutionDto { GroupId = member.GroupId, Name = member.Name });
+                        }
+
                         // add member institution date to cache
                         Barrel.Current.Add(key: "MemberInstitutionList",
                                         data: memberList.Data,
