@@ -53,7 +53,9 @@ namespace ReimbursementApp.Tests
             Assert.DoesNotContain("I am a Patient", screen);
 
             phone.Do("network on");
-            Assert.Contains("< I am a Patient or Caregiver >", phone.Tap("Try Again"));
+            screen = phone.Tap("Try Again");
+            Assert.Contains("< I am a Patient or Caregiver >", screen);
+            Assert.DoesNotContain("Connection Error", screen);
         }
 
         [Fact]

@@ -45,6 +45,8 @@ namespace ReimbursementApp.Pages
                 // first time load - display welcome screen with user options
                 else if (localUserTypeCount == 0)
                 {
+                    // a retry that finds the connection replaces the error panel
+                    ConnecionErrorUI.IsVisible = false;
                     this.OnboardingUI.IsVisible = true;
                     this.imgSOLVATIAMap.Source = "solvatiaMap.png";
                 }
