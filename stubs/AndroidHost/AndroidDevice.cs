@@ -181,8 +181,7 @@ namespace AndroidHost
                 yield break;
             }
             yield return root;
-            var children = root is MasterDetailPage menu ? new Element[] { menu.Master, menu.Detail } : root.LogicalChildren.Cast<Element>();
-            foreach (var descendant in children.SelectMany(Descendants))
+            foreach (var descendant in root.LogicalChildren.SelectMany(Descendants))
             {
                 yield return descendant;
             }

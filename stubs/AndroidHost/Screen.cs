@@ -110,7 +110,7 @@ namespace AndroidHost
                     return grid.Children.OrderBy(Grid.GetRow).ThenBy(Grid.GetColumn);
                 case Layout<View> layout:
                     return layout.Children;
-                case ContentView contentView when !(element is RadBusyIndicator):
+                case ContentView contentView:
                     return new[] { contentView.Content };
                 case ScrollView scrollView:
                     return new[] { scrollView.Content };
