@@ -98,6 +98,11 @@ namespace ReimbursementApp.Tests
             Assert.Equal(8, Barrel.Current.Get<List<Asset>>("ReimbursementAssetData").Count);
             Assert.Equal(3, Barrel.Current.Get<List<Reimbursement>>("ReimbursementDiseaseData").Count);
             Assert.Equal(5, Barrel.Current.Get<List<MemberInstitution>>("MemberInstitutionList").Count);
+
+            var service = new Services.ReimbursementService();
+            Assert.Equal(Status.Exception, service.GetAssetList().Status);
+            Assert.Equal(Status.Exception, service.GetReimbursementDiseaseList().Status);
+            Assert.Equal(Status.Exception, service.GetReimbursementByDrugs().Status);
         }
     }
 }

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using ReimbursementApp.DB.Dto;
 using ReimbursementApp.ViewModels;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ReimbursementApp.Tests
@@ -33,6 +35,9 @@ namespace ReimbursementApp.Tests
             Assert.Contains("Norvance Biologics", screen);
             Assert.Contains("555-0103", screen);
             Assert.Contains("Monoclonal antibody given by infusion", screen);
+            IEnumerable<Element> Tree(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Tree));
+            var cell = Tree(Application.Current.MainPage).OfType<Grid>().First(g => g.Children.OfType<Label>().Any(l => l.Text == "555-0103"));
+            Assert.Equal(4, cell.Children.OfType<Label>().Select(Grid.GetRow).Distinct().Count());
 
             screen = phone.Do("type LYM");
             Assert.Contains("Lymphoma", screen);
@@ -115,6 +120,18 @@ namespace ReimbursementApp.Tests
             Assert.Contains("\"AssetId\":3", record);
             Assert.Contains("\"UserType\":\"Patient\"", record);
             Assert.Contains("\"Logdate\":\"20", record);
+        }
+
+        [Fact]
+        public void TrackingReadsGiveTheServerAnswerOrTheDefault()
+        {
+            Server.Reset();
+            var url = PCLAppConfig.ConfigurationManager.AppSettings["MobileApiUrl"] + "/api/Common/GetAllMemberInstitutions/";
+            var service = new Services.TrackingService();
+
+            Assert.Equal(5, service.GetTrackingResource<List<Model.MemberInstitution>>(url + "sample-mobile-key").Count);
+            Assert.Null(service.GetTrackingResource<List<Model.MemberInstitution>>(url + "wrong-key", new Dictionary<string, string> { { "DeviceType", "Android - Phone" } }));
+            Assert.Null(service.GetResource<List<Model.MemberInstitution>>(url + "wrong-key"));
         }
 
         [Fact]

@@ -26,11 +26,12 @@ namespace ReimbursementApp.DB
             // read back at full precision; changing it changes how existing rows are read.
             database = new SQLite.SQLiteAsyncConnection(dbPath, true);
             // Each call creates the table if it is absent, or adds new DTO columns to an existing
-            // table without touching its rows.
-            database.CreateTableAsync<ContentDto>();
-            database.CreateTableAsync<CustomerDto>();
-            database.CreateTableAsync<BookmarksDto>();
-            database.CreateTableAsync<MemberInstitutionDto>();
+            // table without touching its rows; it is waited for, so no query runs before its table
+            // exists and a creation error is thrown here.
+            database.CreateTableAsync<ContentDto>().Wait();
+            database.CreateTableAsync<CustomerDto>().Wait();
+            database.CreateTableAsync<BookmarksDto>().Wait();
+            database.CreateTableAsync<MemberInstitutionDto>().Wait();
         }
 
         /// <summary>

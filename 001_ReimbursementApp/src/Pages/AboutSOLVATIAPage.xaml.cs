@@ -70,11 +70,8 @@ namespace ReimbursementApp.Pages
                                 pageContent.LastUpdated = getPageContent.Data.LastUpdated;
                                 await App.LocalDB.UpdatePageContentAsync(pageContent);
                             }
-                            else if (pageContent == null)
+                            else if (pageContent == null && getPageContent.Data != null)
                             {
-                                // This branch is also reached when Data is null, and then reading
-                                // Data throws; the catch reports it and the page shows the cached
-                                // or offline text.
                                 ContentDto contentDto = new ContentDto();
                                 // The row is keyed by the id the service returns, and the read
                                 // below uses 712, so the two must agree for the new row to be

@@ -227,9 +227,9 @@ namespace ReimbursementApp.Pages
 
                     ReimbursementService reimbursementService = new ReimbursementService();
 
-                    // This service call is synchronous, so it blocks while it runs even though the
-                    // method is async.
-                    MobileAPIResponse<List<Asset>> contentResponse = reimbursementService.GetAssetList();
+                    // The service call is synchronous, so it runs on a worker thread to keep the UI
+                    // thread free.
+                    MobileAPIResponse<List<Asset>> contentResponse = await Task.Run(() => reimbursementService.GetAssetList());
 
                     if (contentResponse.Status == Status.Ok && contentResponse.Data != null)
                     {
@@ -258,7 +258,7 @@ namespace ReimbursementApp.Pages
 
                     ReimbursementService reimbursementService = new ReimbursementService();
 
-                    MobileAPIResponse<List<Model.Reimbursement>> contentResponse = reimbursementService.GetReimbursementDiseaseList();
+                    MobileAPIResponse<List<Model.Reimbursement>> contentResponse = await Task.Run(() => reimbursementService.GetReimbursementDiseaseList());
 
                     if (contentResponse.Status == Status.Ok && contentResponse.Data != null)
                     {
@@ -359,7 +359,7 @@ namespace ReimbursementApp.Pages
                 {
                     ReimbursementService reimbursementService = new ReimbursementService();
 
-                    MobileAPIResponse<List<Model.Reimbursement>> reimbursementByDrugsList = reimbursementService.GetReimbursementByDrugs();
+                    MobileAPIResponse<List<Model.Reimbursement>> reimbursementByDrugsList = await Task.Run(() => reimbursementService.GetReimbursementByDrugs());
 
                     if (reimbursementByDrugsList.Status == Status.Ok && reimbursementByDrugsList.Data != null)
                     {
@@ -485,12 +485,10 @@ namespace ReimbursementApp.Pages
         /// Clicking the Payer button
         /// add result to cache and then update sqlite
         /// </summary>
-        private void BtnPayer_Clicked(object sender, EventArgs e)
+        private async void BtnPayer_Clicked(object sender, EventArgs e)
         {
-            // Not awaited: the save and the data load below run at the same time, so
-            // GetUserTypeContent may read SQLite before the insert lands and overwrite "UserType"
-            // in the cache with "0".
-            UpdateCusomterSetting("Payer");
+            // The save is awaited, so GetUserTypeContent in the data load reads the stored type.
+            await UpdateCusomterSetting("Payer");
             CollectDataAsync();
         }
 
@@ -498,9 +496,9 @@ namespace ReimbursementApp.Pages
         /// Clicking the physician button
         /// add result to cache and then update sqlite
         /// </summary>
-        private void BtnPhysician_Clicked(object sender, EventArgs e)
+        private async void BtnPhysician_Clicked(object sender, EventArgs e)
         {
-            UpdateCusomterSetting("Physician");
+            await UpdateCusomterSetting("Physician");
             CollectDataAsync();
         }
 
@@ -508,9 +506,9 @@ namespace ReimbursementApp.Pages
         /// Clicking the patient button
         /// add result to cache and then update sqlite
         /// </summary>
-        private void BtnPatient_Clicked(object sender, EventArgs e)
+        private async void BtnPatient_Clicked(object sender, EventArgs e)
         {
-            UpdateCusomterSetting("Patient");
+            await UpdateCusomterSetting("Patient");
             CollectDataAsync();
         }
 

@@ -29,7 +29,8 @@ namespace ReimbursementApp.Pages
 
         /// <summary>
         /// The page is built in code. All three lists bind to the same SearchResults and share one
-        /// grid cell, so the segment handler shows one list and hides the other two.
+        /// grid cell, so only the cancer-type list starts visible and the segment handler shows one
+        /// list and hides the other two.
         /// </summary>
         private void InitializeComponent()
         {
@@ -212,12 +213,12 @@ namespace ReimbursementApp.Pages
             listView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             listGrid.Children.Add(listView);
 
-            druglistView = new RadListView { StyleId = "druglistView" };
+            druglistView = new RadListView { StyleId = "druglistView", IsVisible = false };
             druglistView.SetBinding(RadListView.ItemsSourceProperty, "SearchResults");
             druglistView.ItemTemplate = CreateSearchResultTemplate();
             listGrid.Children.Add(druglistView);
 
-            reimbursementlistView = new RadListView { StyleId = "reimbursementlistView" };
+            reimbursementlistView = new RadListView { StyleId = "reimbursementlistView", IsVisible = false };
             reimbursementlistView.SetBinding(RadListView.ItemsSourceProperty, "SearchResults");
             reimbursementlistView.GroupDescriptors.Add(new PropertyGroupDescriptor()
             {

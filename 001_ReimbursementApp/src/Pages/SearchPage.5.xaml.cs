@@ -33,6 +33,9 @@ namespace ReimbursementApp.Pages
 			contentGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1d, GridUnitType.Star) });
 			// A fixed 30-unit column holds the 25-unit star.
 			contentGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30d) });
+			// The name, the company, the phone and the drug description each take a row.
+			contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+			contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 			contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 			contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
@@ -64,13 +67,13 @@ namespace ReimbursementApp.Pages
 			contentGrid.Children.Add(companyName);
 
 			var companyNumber = new Label();
-			Grid.SetRow(companyNumber, 1);
+			Grid.SetRow(companyNumber, 2);
 			companyNumber.SetBinding(Label.TextProperty, new Binding("CompanyItem.PhoneNumber"));
 			companyNumber.TextColor = (Color)FindStaticResource("GrayTextColor");
 			contentGrid.Children.Add(companyNumber);
 
 			var propernameDrug = new Label();
-			Grid.SetRow(propernameDrug, 1);
+			Grid.SetRow(propernameDrug, 3);
 			// The description shows only when the item is a drug.
 			propernameDrug.SetBinding(VisualElement.IsVisibleProperty, new Binding("AssetItem.IsDrug"));
 			propernameDrug.SetBinding(Label.TextProperty, new Binding("AssetItem.Description"));

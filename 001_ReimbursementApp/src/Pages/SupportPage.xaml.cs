@@ -46,10 +46,8 @@ namespace ReimbursementApp.Pages
                             contentDtoItem.LastUpdated = getPageContent.Data.LastUpdated;
                             await App.LocalDB.UpdatePageContentAsync(contentDtoItem);
                         }
-                        else if (contentDtoItem == null)
+                        else if (contentDtoItem == null && getPageContent.Data != null)
                         {
-                            // Runs on Success even if Data is null, which throws here and lands in
-                            // the catch, leaving the previous text shown.
                             ContentDto newContentDto = new ContentDto();
                             newContentDto.PageId = getPageContent.Data.ItemDictionaryId;
                             newContentDto.Text = getPageContent.Data.Text;

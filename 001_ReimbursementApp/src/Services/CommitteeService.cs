@@ -25,10 +25,9 @@ namespace ReimbursementApp.Services
             {
                 Dictionary<string, string> queryParameters = null;
                 string endPointUrl = GetEndpointUrl("/api/Committee/GetListOfCommittee", queryParameters);
-                // GetResource already catches download errors, so this always reports Ok even when
-                // Data came from a failed call.
-                var returnData = GetResource<List<MemberInstitution>>(endPointUrl).Data;
-                return new MobileAPIResponse<List<MemberInstitution>>(returnData, Status.Ok, "");
+                // GetResource already catches download errors and reports them as Exception.
+                var returnData = GetResource<List<MemberInstitution>>(endPointUrl);
+                return returnData;
             }
             return new MobileAPIResponse<List<MemberInstitution>>(null, Status.ConnectivityIssue, "");
 

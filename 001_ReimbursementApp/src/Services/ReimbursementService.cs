@@ -55,10 +55,10 @@ namespace ReimbursementApp.Services
                 if (Connection.IsInternetEnabled())
                 {
                     string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfReimbursementByDrugs");
-                    // Only Data is kept, so a failed download is reported as Ok with whatever Data
-                    // was produced.
-                    var returnData = GetResource<List<Reimbursement>>(endpointUrl).Data;
-                    return new MobileAPIResponse<List<Reimbursement>>(returnData, Status.Ok, "");
+                    // Returns the base class response unchanged, so a failed download keeps its
+                    // Exception status.
+                    var returnData = GetResource<List<Reimbursement>>(endpointUrl);
+                    return returnData;
                 }
                 else
                 {
@@ -98,8 +98,8 @@ namespace ReimbursementApp.Services
                 if (Connection.IsInternetEnabled())
                 {
                     string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfReimbursementAsset");
-                    var returnData = GetResource<List<Reimbursement>>(endpointUrl).Data;
-                    return new MobileAPIResponse<List<Reimbursement>>(returnData, Status.Ok, "");
+                    var returnData = GetResource<List<Reimbursement>>(endpointUrl);
+                    return returnData;
                 }
                 else
                 {
@@ -133,8 +133,8 @@ namespace ReimbursementApp.Services
                 if (Connection.IsInternetEnabled())
                 {
                     string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfPublishAssets");
-                    var returnData = GetResource<List<Asset>>(endpointUrl).Data;
-                    return new MobileAPIResponse<List<Asset>>(returnData, Status.Ok, "");
+                    var returnData = GetResource<List<Asset>>(endpointUrl);
+                    return returnData;
                 }
                 else
                 {

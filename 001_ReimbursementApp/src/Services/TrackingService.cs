@@ -19,7 +19,8 @@ namespace ReimbursementApp.Services
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var httpClient = new HttpClient();
+                // The one shared client, so each call does not leave a connection behind.
+                var httpClient = client;
                 var requestUri = GetEndpointUrl("/api/Tracking/SetReimbursementTracker");
 
                 var _request = new HttpRequestMessage(HttpMethod.Post, requestUri);

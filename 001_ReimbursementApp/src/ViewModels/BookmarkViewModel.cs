@@ -25,23 +25,23 @@ namespace ReimbursementApp.ViewModels
         }
         /// <summary>
         /// The view name picks which list to load; any other value, including null, leaves
-        /// SearchResults empty. Loading runs on a background task and is not awaited, so the list
-        /// fills after construction.
+        /// SearchResults empty. Loading starts on the constructing (UI) thread and is not awaited,
+        /// so the list fills after construction, on that thread.
         /// </summary>
         public BookmarkViewModel(string view)
         {
             switch (view)
             {
                 case "cancer":
-                    _ = Task.Run(async () => { await ProcessBookmarkViewModel(); });
+                    _ = ProcessBookmarkViewModel();
 
                     break;
                 case "drug":
-                    _ = Task.Run(async () => { await ProcessBookmarkDrugViewModel(); });
+                    _ = ProcessBookmarkDrugViewModel();
 
                     break;
                 case "program":
-                    _ = Task.Run(async () => { await ProcessBookmarkProgramViewModel(); });
+                    _ = ProcessBookmarkProgramViewModel();
 
                     break;
             }

@@ -11,7 +11,7 @@ namespace ReimbursementApp.Services.Implementation
 {
     public abstract class TrackingAPIServiceBase
     {
-        private static HttpClient client = new HttpClient();
+        protected static HttpClient client = new HttpClient();
 
         private readonly string _rootUrl;
 
@@ -64,19 +64,24 @@ namespace ReimbursementApp.Services.Implementation
             {
                 try
                 {
-                    var clienTracking = queryParameters.Where(x => x.Key == "DeviceType").Select(x => x.Value).FirstOrDefault();
+                    var clienTracking = queryParameters?.Where(x => x.Key == "DeviceType").Select(x => x.Value).FirstOrDefault();
 
                     // The Basic credential is the Base64 of the DeviceType value alone, with no
-                    // user:password pair; "ios" is sent as "Basic aW9z".
-                    var plainTextBytes = Encoding.ASCII.GetBytes(clienTracking);
-                    httpClient.Headers[HttpRequestHeader.Authorization] = $"Basic {Convert.ToBase64String(plainTextBytes)}";
+                    // user:password pair; "ios" is sent as "Basic aW9z". Without a DeviceType no
+                    // credential is sent.
+                    if (clienTracking != null)
+                    {
+                        var plainTextBytes = Encoding.ASCII.GetBytes(clienTracking);
+                        httpClient.Headers[HttpRequestHeader.Authorization] = $"Basic {Convert.ToBase64String(plainTextBytes)}";
+                    }
 
                     string result = httpClient.DownloadString(url);
                     return JsonConvert.DeserializeObject<TResult>(result);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    return JsonConvert.DeserializeObject<TResult>(ex.Message);
+                    // The message is plain text, not JSON, so a failure gives the default result.
+                    return default(TResult);
                 }                    
             }
         }
@@ -89,9 +94,10 @@ namespace ReimbursementApp.Services.Implementation
                     string result = httpClient.DownloadString(url);
                     return JsonConvert.DeserializeObject<TResult>(result);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    return JsonConvert.DeserializeObject<TResult>(ex.Message);
+                    // The message is plain text, not JSON, so a failure gives the default result.
+                    return default(TResult);
                 }
             }
         }
