@@ -16,7 +16,6 @@ using Telerik.XamarinForms.Input;
 using Telerik.XamarinForms.Primitives;
 
 namespace ReimbursementApp.Pages {
-    [XamlFilePath("Pages\\SearchPage.xaml")]
 	public partial class SearchPage : ContentPage {
 		public enum warningtype { Ok = 0, Issue = 1, Unknown = 2 };
 

@@ -22,8 +22,8 @@ namespace ReimbursementApp.Pages
     {
         /// <summary>
         /// The select value picks the initial list: "CancerType", "DrugName" or "Program". Any
-        /// other value leaves all three lists in their XAML state. The Display calls are not
-        /// awaited, so the constructor returns before loading finishes.
+        /// other value leaves all three lists as InitializeComponent built them. The Display calls
+        /// are not awaited, so the constructor returns before loading finishes.
         /// </summary>
         public SearchPage(string select) 
         {
