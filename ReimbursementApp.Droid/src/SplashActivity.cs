@@ -10,10 +10,10 @@ public class SplashActivity : FormsAppCompatActivity
         base.OnCreate(savedInstanceState);
         // Forwards straight to MainActivity so the splash theme shows only while the process
         // starts.
-        Intent i = new Intent(this, typeof(ReimbursementApp.Droid.MainActivity));
-        i.AddFlags(ActivityFlags.ClearTop);
-        i.AddFlags(ActivityFlags.SingleTop);
-        StartActivity(i);
+        Intent intent = new Intent(this, typeof(ReimbursementApp.Droid.MainActivity));
+        intent.AddFlags(ActivityFlags.ClearTop);
+        intent.AddFlags(ActivityFlags.SingleTop);
+        StartActivity(intent);
         // Finishing removes the splash from the back stack, so Back from the main screen does not
         // return here.
         Finish();

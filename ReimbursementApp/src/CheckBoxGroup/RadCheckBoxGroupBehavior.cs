@@ -30,10 +30,10 @@ namespace CheckBoxGroup
         {
             base.OnAttachedTo(bindable);
             this.rootPanel = (Layout<View>)bindable;
-            this.rootPanel.PropertyChanged += RootStack_PropertyChanged;
+            this.rootPanel.PropertyChanged += RootPanel_PropertyChanged;
         }
 
-        void RootStack_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void RootPanel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Checkboxes are collected once the panel gets a renderer, when its children are
             // expected to be in place; the handler then unsubscribes so they are not collected
@@ -57,7 +57,7 @@ namespace CheckBoxGroup
                     }
                 }
 
-                this.rootPanel.PropertyChanged -= RootStack_PropertyChanged;
+                this.rootPanel.PropertyChanged -= RootPanel_PropertyChanged;
             }
         }
 

@@ -137,8 +137,8 @@ namespace ReimbursementApp.Pages
                 int width = info.Width;
                 int height = info.Height;
                 SKRect r = new SKRect(0, 0, width, height);
-                SKColor.TryParse("#375880", out SKColor topGradient);
-                paint.Shader = SKShader.CreateLinearGradient(new SKPoint(width / 2, 0), new SKPoint(width / 2, height), new[] { SKColors.LightSkyBlue, topGradient }, new float[] { 0, 1 }, SKShaderTileMode.Repeat);
+                SKColor.TryParse("#375880", out SKColor endColor);
+                paint.Shader = SKShader.CreateLinearGradient(new SKPoint(width / 2, 0), new SKPoint(width / 2, height), new[] { SKColors.LightSkyBlue, endColor }, new float[] { 0, 1 }, SKShaderTileMode.Repeat);
                 canvas.DrawRect(r, paint);
             }
         }

@@ -153,13 +153,13 @@ namespace ReimbursementApp.Pages
                 SKRect rect = new SKRect(0, 0, width, height);
 
                 // Create shader
-                SKColor.TryParse("#375880", out SKColor endColr);
+                SKColor.TryParse("#375880", out SKColor endColor);
                 // The gradient runs top to bottom down the vertical centre line, from light sky
                 // blue at the top to the parsed end colour at the bottom.
                 paint.Shader = SKShader.CreateLinearGradient(
                                  new SKPoint(width / 2, 0),
                                  new SKPoint(width / 2, height),
-                                 new SKColor[] { SKColors.LightSkyBlue, endColr },
+                                 new SKColor[] { SKColors.LightSkyBlue, endColor },
                                  new float[] { 0, 1 },
                                  SKShaderTileMode.Repeat);
 

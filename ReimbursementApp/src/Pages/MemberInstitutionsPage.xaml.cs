@@ -63,8 +63,8 @@ namespace ReimbursementApp.Pages
             {
                 // Runs on success and failure alike, so the busy overlay never stays over the
                 // page.
-                MemberInstitutuionsBusyIndicator.IsVisible = false;
-                MemberInstitutuionsBusyIndicator.IsBusy = false;
+                MemberInstitutionsBusyIndicator.IsVisible = false;
+                MemberInstitutionsBusyIndicator.IsBusy = false;
             }
         }
 

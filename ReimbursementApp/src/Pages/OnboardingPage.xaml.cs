@@ -39,14 +39,14 @@ namespace ReimbursementApp.Pages
                 // first time load but no internet connection available
                 if (localUserTypeCount == 0 && Connection.IsInternetEnabled() == false)
                 {
-                    ConnecionErrorUI.IsVisible = true;
+                    ConnectionErrorUI.IsVisible = true;
                     this.imgSOLVATIAMap.Source = "solvatiaMap.png";
                 }
                 // first time load - display welcome screen with user options
                 else if (localUserTypeCount == 0)
                 {
                     // a retry that finds the connection replaces the error panel
-                    ConnecionErrorUI.IsVisible = false;
+                    ConnectionErrorUI.IsVisible = false;
                     this.OnboardingUI.IsVisible = true;
                     this.imgSOLVATIAMap.Source = "solvatiaMap.png";
                 }
@@ -488,7 +488,7 @@ namespace ReimbursementApp.Pages
         private async void BtnPayer_Clicked(object sender, EventArgs e)
         {
             // The save is awaited, so GetUserTypeContent in the data load reads the stored type.
-            await UpdateCusomterSetting("Payer");
+            await UpdateCustomerSetting("Payer");
             CollectDataAsync();
         }
 
@@ -498,7 +498,7 @@ namespace ReimbursementApp.Pages
         /// </summary>
         private async void BtnPhysician_Clicked(object sender, EventArgs e)
         {
-            await UpdateCusomterSetting("Physician");
+            await UpdateCustomerSetting("Physician");
             CollectDataAsync();
         }
 
@@ -508,7 +508,7 @@ namespace ReimbursementApp.Pages
         /// </summary>
         private async void BtnPatient_Clicked(object sender, EventArgs e)
         {
-            await UpdateCusomterSetting("Patient");
+            await UpdateCustomerSetting("Patient");
             CollectDataAsync();
         }
 
@@ -517,7 +517,7 @@ namespace ReimbursementApp.Pages
         /// </summary>
         /// <param name="CustomerType"></param>
         /// <returns></returns>
-        public async Task UpdateCusomterSetting(string CustomerType)
+        public async Task UpdateCustomerSetting(string CustomerType)
         {
             // cache - add user selection to the cache
             Barrel.Current.Add(key: "UserType",

@@ -72,13 +72,13 @@ namespace ReimbursementApp.Pages
 			companyNumber.TextColor = (Color)FindStaticResource("GrayTextColor");
 			contentGrid.Children.Add(companyNumber);
 
-			var propernameDrug = new Label();
-			Grid.SetRow(propernameDrug, 3);
+			var drugDescription = new Label();
+			Grid.SetRow(drugDescription, 3);
 			// The description shows only when the item is a drug.
-			propernameDrug.SetBinding(VisualElement.IsVisibleProperty, new Binding("AssetItem.IsDrug"));
-			propernameDrug.SetBinding(Label.TextProperty, new Binding("AssetItem.Description"));
-			propernameDrug.TextColor = (Color)FindStaticResource("GrayTextColor");
-			contentGrid.Children.Add(propernameDrug);
+			drugDescription.SetBinding(VisualElement.IsVisibleProperty, new Binding("AssetItem.IsDrug"));
+			drugDescription.SetBinding(Label.TextProperty, new Binding("AssetItem.Description"));
+			drugDescription.TextColor = (Color)FindStaticResource("GrayTextColor");
+			contentGrid.Children.Add(drugDescription);
 
 			var favStar = new global::Telerik.XamarinForms.Primitives.RadPath();
 			((INameScope)nameScope).RegisterName("path", favStar);

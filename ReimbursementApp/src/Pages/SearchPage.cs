@@ -239,7 +239,7 @@ namespace ReimbursementApp.Pages
         /// matches every item. A null name or null text throws, which the catch turns into
         /// "hidden".
         /// </summary>
-        bool DiseaseeNameFilter(object arg)
+        bool DiseaseNameFilter(object arg)
         {
             try
             {
@@ -315,7 +315,7 @@ namespace ReimbursementApp.Pages
                 {
                     case 0:
                         listView.FilterDescriptors.Clear();
-                        listView.FilterDescriptors.Add(new DelegateFilterDescriptor() { Filter = DiseaseeNameFilter });
+                        listView.FilterDescriptors.Add(new DelegateFilterDescriptor() { Filter = DiseaseNameFilter });
                         // GetDataView is called without a null check, so it throws if the view is
                         // not built yet. The catch only reports that error.
                         listView.GetDataView().CollapseAll();

@@ -61,7 +61,7 @@ namespace ReimbursementApp.ViewModels
                 BookmarkDatarow = reimbursementsData.Count();
                 SearchResults.Clear();
                 var Bookmarks = await App.LocalDB.GetBookmarksList();
-                var new_list = new List<int>();
+                var listedAssetIds = new List<int>();
                 foreach (var r in reimbursementsData)
                 {
                     foreach (var asset in r.Assets)
@@ -72,8 +72,8 @@ namespace ReimbursementApp.ViewModels
                         asset.Description = EntityToUnicode(StripTagsRegexCompiled(asset.Description));
                         // Sets the flag on every asset, bookmarked or not, because the cached
                         // objects are changed in place.
-                        var bkmark = Bookmarks.Any(a => a.AssetId == asset.AssetId);
-                        asset.IsBookmark = bkmark;
+                        var isBookmarked = Bookmarks.Any(a => a.AssetId == asset.AssetId);
+                        asset.IsBookmark = isBookmarked;
                         // The group key joins the name and id, for example "Lung:7", so two
                         // diseases with the same name still form separate groups.
                         var res = new ReimbursementListItem
@@ -85,15 +85,15 @@ namespace ReimbursementApp.ViewModels
                             CompanyItem = asset.Company
                         };
 
-                        if (bkmark)
+                        if (isBookmarked)
                         {
-                            // new_list records the ids already shown; without this check an asset
-                            // under two diseases would appear twice.
-                            if (!new_list.Contains(asset.AssetId))
+                            // listedAssetIds records the ids already shown; without this check an
+                            // asset under two diseases would appear twice.
+                            if (!listedAssetIds.Contains(asset.AssetId))
                             {
                                 SearchResults.Add(res);
                             }
-                            new_list.Add(asset.AssetId);
+                            listedAssetIds.Add(asset.AssetId);
                         }
                     }
                 }
@@ -123,26 +123,26 @@ namespace ReimbursementApp.ViewModels
             var AssetDrug = AssetData.Where(a => a.AssetType == "Drug");
 
             var Bookmarks = await App.LocalDB.GetBookmarksList();
-            var new_list = new List<int>();
+            var listedAssetIds = new List<int>();
             foreach (var asset in AssetDrug)
             {
 
                 asset.ProgramName = EntityToUnicode(StripTagsRegexCompiled(asset.ProgramName));
                 asset.Description = EntityToUnicode(StripTagsRegexCompiled(asset.Description));
-                var bkmark = Bookmarks.Any(a => a.AssetId == asset.AssetId);
-                asset.IsBookmark = bkmark;
+                var isBookmarked = Bookmarks.Any(a => a.AssetId == asset.AssetId);
+                asset.IsBookmark = isBookmarked;
                 var res = new ReimbursementListItem
                 {
                     AssetItem = asset,
                     CompanyItem = asset.Company
                 };
-                if (bkmark)
+                if (isBookmarked)
                 {
-                    if (!new_list.Contains(asset.AssetId))
+                    if (!listedAssetIds.Contains(asset.AssetId))
                     {
                         SearchResults.Add(res);
                     }
-                    new_list.Add(asset.AssetId);
+                    listedAssetIds.Add(asset.AssetId);
                 }
             }
         }
@@ -157,26 +157,26 @@ namespace ReimbursementApp.ViewModels
             SearchResults.Clear();
 
             var Bookmarks = await App.LocalDB.GetBookmarksList();
-            var new_list = new List<int>();
+            var listedAssetIds = new List<int>();
             foreach (var asset in AssetProgram)
             {
 
                 asset.ProgramName = EntityToUnicode(StripTagsRegexCompiled(asset.ProgramName));
                 asset.Description = EntityToUnicode(StripTagsRegexCompiled(asset.Description));
-                var bkmark = Bookmarks.Any(a => a.AssetId == asset.AssetId);
-                asset.IsBookmark = bkmark;
+                var isBookmarked = Bookmarks.Any(a => a.AssetId == asset.AssetId);
+                asset.IsBookmark = isBookmarked;
                 var res = new ReimbursementListItem
                 {
                     AssetItem = asset,
                     CompanyItem = asset.Company
                 };
-                if (bkmark)
+                if (isBookmarked)
                 {
-                    if (!new_list.Contains(asset.AssetId))
+                    if (!listedAssetIds.Contains(asset.AssetId))
                     {
                         SearchResults.Add(res);
                     }
-                    new_list.Add(asset.AssetId);
+                    listedAssetIds.Add(asset.AssetId);
                 }
             }
         }
@@ -187,20 +187,20 @@ namespace ReimbursementApp.ViewModels
             {
                 // Logs the opened asset with the device and the cached user type, then opens its
                 // Url in the browser. Launching is not awaited.
-                return new Command<Asset>((Asset) =>
+                return new Command<Asset>((asset) =>
                 {
                     var ut = "UserType";
                     var UserType = Barrel.Current.Get<string>(key: ut);
-                    var t = new Tracking
+                    var tracking = new Tracking
                     {
                         DeviceType = $"{DeviceInfo.Platform.ToString()} - {DeviceInfo.Idiom.ToString()}",
-                        AssetId = Asset.AssetId,
+                        AssetId = asset.AssetId,
                         UserType = UserType,
                         Logdate = DateTime.Now
                     };
-                    var ts = new TrackingService();
-                    ts.SetTracking(t);
-                     Launcher.OpenAsync(new Uri(Asset.Url));
+                    var trackingService = new TrackingService();
+                    trackingService.SetTracking(tracking);
+                     Launcher.OpenAsync(new Uri(asset.Url));
 
                 });
             }

@@ -52,8 +52,8 @@ namespace ReimbursementApp.ViewModels
                     asset.ProgramName = EntityToUnicode(StripTagsRegexCompiled(asset.ProgramName));
                     asset.Description = EntityToUnicode(StripTagsRegexCompiled(asset.Description));
                     // Marks the bookmark state on the cached asset so the list can show it.
-                    var bkmark = Bookmarks.Any(a => a.AssetId == asset.AssetId);
-                    asset.IsBookmark = bkmark;
+                    var isBookmarked = Bookmarks.Any(a => a.AssetId == asset.AssetId);
+                    asset.IsBookmark = isBookmarked;
                     var res = new ReimbursementListItem
                     {
                         AssetItem = asset,
@@ -82,22 +82,22 @@ namespace ReimbursementApp.ViewModels
         {
             get
             {
-                return new Command<Asset>((Asset) =>
+                return new Command<Asset>((asset) =>
                 {
                     var ut = "UserType";
                     var UserType = Barrel.Current.Get<string>(key: ut);
                     // Unlike the bookmark view, this record also stores the device model.
-                    var t = new Tracking
+                    var tracking = new Tracking
                     {
                         DeviceType = $"{DeviceInfo.Platform.ToString()} - {DeviceInfo.Idiom.ToString()}",
                         DeviceModel = DeviceInfo.Model.ToString(),
-                        AssetId = Asset.AssetId,
+                        AssetId = asset.AssetId,
                         UserType = UserType,
                         Logdate = DateTime.Now
                     };
-                    var ts = new TrackingService();
-                    ts.SetTracking(t);
-                     Launcher.OpenAsync(new Uri(Asset.Url));
+                    var trackingService = new TrackingService();
+                    trackingService.SetTracking(tracking);
+                     Launcher.OpenAsync(new Uri(asset.Url));
                 });
             }
         }

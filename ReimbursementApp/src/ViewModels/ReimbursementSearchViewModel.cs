@@ -30,7 +30,7 @@ namespace ReimbursementApp.ViewModels
         }
         #region process list with bookmarks 
         /// <summary>
-        /// Does not clear SearchResults, so repeated calls add the programs again. new_list is
+        /// Does not clear SearchResults, so repeated calls add the programs again. listedAssetIds is
         /// never used here, so there is no check for duplicates.
         /// </summary>
         public async Task ProcessReimbursementSearchViewModelAsync()
@@ -42,14 +42,14 @@ namespace ReimbursementApp.ViewModels
                 AssetDatarow = AssetData.Count();
                 var AssetProgram = AssetData.Where(a => a.AssetType == "Program");
                 var Bookmarks = await App.LocalDB.GetBookmarksList();
-                var new_list = new List<int>();
+                var listedAssetIds = new List<int>();
                 foreach (var asset in AssetProgram)
                 {
                     // Only the name is cleaned here; the description keeps its HTML.
                     asset.ProgramName = EntityToUnicode(StripTagsRegexCompiled(asset.ProgramName));
                     asset.Description =asset.Description;
-                    var bkmark = Bookmarks.Any(a => a.AssetId == asset.AssetId);
-                    asset.IsBookmark = bkmark;
+                    var isBookmarked = Bookmarks.Any(a => a.AssetId == asset.AssetId);
+                    asset.IsBookmark = isBookmarked;
                     var res = new ReimbursementListItem
                     {
                         AssetItem = asset,

@@ -162,7 +162,7 @@ namespace ReimbursementApp.ViewModels
             {
                 // The tracking call runs without being awaited, so the link opens without waiting
                 // for the log to finish, and any failure in it goes unobserved.
-                return new Xamarin.Forms.Command<Asset>(Asset =>
+                return new Xamarin.Forms.Command<Asset>(asset =>
                 {
                     var userType = MonkeyCache.FileStore.Barrel.Current.Get<string>("UserType");
 
@@ -170,7 +170,7 @@ namespace ReimbursementApp.ViewModels
                     {
                         DeviceType = string.Format("{0} - {1}", Xamarin.Essentials.DeviceInfo.Platform, Xamarin.Essentials.DeviceInfo.Idiom),
                         DeviceModel = Xamarin.Essentials.DeviceInfo.Model,
-                        AssetId = Asset.AssetId,
+                        AssetId = asset.AssetId,
                         UserType = userType,
                         Logdate = DateTime.Now
                     };
@@ -178,7 +178,7 @@ namespace ReimbursementApp.ViewModels
                     trackingService.SetTracking(tracking);
 
                     // new Uri throws on a null or relative Url before the launcher runs.
-                    Xamarin.Essentials.Launcher.OpenAsync(new Uri(Asset.Url));
+                    Xamarin.Essentials.Launcher.OpenAsync(new Uri(asset.Url));
                 });
             }
         }

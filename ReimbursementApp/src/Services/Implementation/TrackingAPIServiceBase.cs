@@ -64,14 +64,14 @@ namespace ReimbursementApp.Services.Implementation
             {
                 try
                 {
-                    var clienTracking = queryParameters?.Where(x => x.Key == "DeviceType").Select(x => x.Value).FirstOrDefault();
+                    var deviceType = queryParameters?.Where(x => x.Key == "DeviceType").Select(x => x.Value).FirstOrDefault();
 
                     // The Basic credential is the Base64 of the DeviceType value alone, with no
                     // user:password pair; "ios" is sent as "Basic aW9z". Without a DeviceType no
                     // credential is sent.
-                    if (clienTracking != null)
+                    if (deviceType != null)
                     {
-                        var plainTextBytes = Encoding.ASCII.GetBytes(clienTracking);
+                        var plainTextBytes = Encoding.ASCII.GetBytes(deviceType);
                         httpClient.Headers[HttpRequestHeader.Authorization] = $"Basic {Convert.ToBase64String(plainTextBytes)}";
                     }
 
