@@ -16,10 +16,9 @@ namespace ReimbursementApp.Converters
         {
             if (value is bool valueIsBool)
             {
-                var x = valueIsBool ? TrueColor : FalseColor;
                 return new RadSolidColorBrush
                 {
-                    Color = x
+                    Color = valueIsBool ? TrueColor : FalseColor
                 };
             }
             // Non-bool values, including null, pass through unchanged.

@@ -21,19 +21,6 @@ namespace ReimbursementApp.Converters
 
             var content = value as string;
 
-            var source = new HtmlWebViewSource()
-            {
-                Html = content
-            };
-
-            var webView = new WebView()
-            {
-                WidthRequest = 100,
-                HeightRequest = 20,
-                Source = source,
-            };
-
-
             if (!string.IsNullOrEmpty(content))
             {
                 //文字內容很少

@@ -50,7 +50,7 @@ namespace ReimbursementApp.DB
         public Task<CustomerDto> GetCustomerSetting()
         {
             // Returns null when nothing has been saved; the table holds the one row with Id 1.
-            return database.Table<CustomerDto>().FirstOrDefaultAsync(); ;
+            return database.Table<CustomerDto>().FirstOrDefaultAsync();
         }
 
 
@@ -197,9 +197,7 @@ namespace ReimbursementApp.DB
         public async Task<List<BookmarksDto>> GetBookmarksList()
         {
 
-            var cm = await database.Table<BookmarksDto>().ToListAsync();
-
-            return cm;
+            return await database.Table<BookmarksDto>().ToListAsync();
         }
         #endregion Bookmark
 
@@ -211,8 +209,7 @@ namespace ReimbursementApp.DB
         /// <returns></returns>
         public async Task<List<MemberInstitutionDto>> GetMemberInstitutionListAsync()
         {
-            var cm = await database.Table<MemberInstitutionDto>().ToListAsync();
-            return cm;
+            return await database.Table<MemberInstitutionDto>().ToListAsync();
         }
 
         /// <summary>

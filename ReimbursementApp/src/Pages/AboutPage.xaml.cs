@@ -37,8 +37,8 @@ namespace ReimbursementApp.Pages
                 {
 
                     Services.ContentService contentServices = new Services.ContentService();
-                    var getPageContent = await contentServices.GetPageContentItemByIdAsync(711);
-                    ContentDto content = await App.LocalDB.GetPageContentByIdAsync(711);
+                    var getPageContent = await contentServices.GetPageContentItemByIdAsync((int)Model.PageContentEnum.About);
+                    ContentDto content = await App.LocalDB.GetPageContentByIdAsync((int)Model.PageContentEnum.About);
                     if (getPageContent.Status == Model.Status.Ok)
                     {
                         // An existing row is updated in place so there is never a second row for
@@ -62,7 +62,7 @@ namespace ReimbursementApp.Pages
                 // Reads back from the local store rather than the fetched data, so online and
                 // offline both show the same stored copy; a failed fetch still shows the last
                 // saved text.
-                pageContent = await App.LocalDB.GetPageContentByIdAsync(711);
+                pageContent = await App.LocalDB.GetPageContentByIdAsync((int)Model.PageContentEnum.About);
                 // Null means nothing has ever been saved, which only happens before a first
                 // successful online load.
                 AboutHTMLView.Text = (pageContent == null) ? "<h3> Please connect to the internet! </h3>" : pageContent.Text;

@@ -54,10 +54,10 @@ namespace ReimbursementApp.Pages
                     contentSvc = new ContentService();
                     // Page content id 712 must match the id used in both local database reads
                     // below, or the cache will be filled under one id and read under another.
-                    getPageContent = await contentSvc.GetPageContentItemByIdAsync(712);
+                    getPageContent = await contentSvc.GetPageContentItemByIdAsync((int)PageContentEnum.AboutSOLVATIA);
 
                     //Get saved data from local db
-                    pageContent = await App.LocalDB.GetPageContentByIdAsync(712);
+                    pageContent = await App.LocalDB.GetPageContentByIdAsync((int)PageContentEnum.AboutSOLVATIA);
 
                     // On any non-success status the local copy is left untouched, so the page
                     // falls back to whatever was cached earlier.
@@ -85,7 +85,7 @@ namespace ReimbursementApp.Pages
                 }
 
                 //Get the latest data
-                pageContent = await App.LocalDB.GetPageContentByIdAsync(712);
+                pageContent = await App.LocalDB.GetPageContentByIdAsync((int)PageContentEnum.AboutSOLVATIA);
 
                 //Show a message if you don't have any HTML data
                 AboutHTMLView.Text = (pageContent != null) ? pageContent.Text : "<h3> Please connect to the internet! </h3>";

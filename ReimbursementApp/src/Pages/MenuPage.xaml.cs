@@ -20,8 +20,7 @@ namespace ReimbursementApp.Pages
         {
             InitializeComponent();
 
-            string key = "UserType";
-            string usertype = Barrel.Current.Get<string>(key);
+            string usertype = Barrel.Current.Get<string>("UserType");
 
             // The stored value must match a case exactly; a null or unknown value leaves all three
             // boxes unchecked.
@@ -41,8 +40,7 @@ namespace ReimbursementApp.Pages
 
             }
 
-            key = "Bookmark";
-            string value = Barrel.Current.Get<string>(key);
+            string value = Barrel.Current.Get<string>("Bookmark");
 
             // Only the exact string "false" clears the star; a missing key (null) or any other
             // value fills it white.

@@ -34,7 +34,6 @@ namespace ReimbursementApp.Pages
                 // A count of zero means no user type has been chosen yet; a failing row-count
                 // query also returns 0, which sends the user back through onboarding.
                 int localUserTypeCount = GetUserTypeRowCount();
-                Connection.IsInternetEnabled();
 
                 // first time load but no internet connection available
                 if (localUserTypeCount == 0 && Connection.IsInternetEnabled() == false)
@@ -93,10 +92,10 @@ namespace ReimbursementApp.Pages
                 this.LandingPageBusyIndicator.IsBusy = true;
 
                 //general app info 710
-                await GetContentData("Home", 710);
+                await GetContentData("Home", (int)PageContentEnum.Home);
 
                 //ShareNewAppEmail 713
-                await GetContentData("ShareAppTemplateEmail", 713);
+                await GetContentData("ShareAppTemplateEmail", (int)PageContentEnum.ShareAppTemplateEmail);
 
                 #region app store (iOS &| Android)
                 //app store text - we are released in one of them or the other
@@ -105,19 +104,19 @@ namespace ReimbursementApp.Pages
                     #region iOS
                     case Device.iOS:
                         //714
-                        await GetContentData("guidelines-id", 714);
+                        await GetContentData("guidelines-id", (int)PageContentEnum.AppStoreGuidelineLink);
 
                         //715
-                        await GetContentData("patient-id", 715);
+                        await GetContentData("patient-id", (int)PageContentEnum.AppStorePatientGuideline);
                         break;
                     #endregion iOS
                     #region android
                     case Device.Android:
                         //726
-                        await GetContentData("guidelines-googleplay-id", 726);
+                        await GetContentData("guidelines-googleplay-id", (int)PageContentEnum.GooglePlayGuideline);
 
                         //727
-                        await GetContentData("patient-googleplay-id", 727);
+                        await GetContentData("patient-googleplay-id", (int)PageContentEnum.GooglePlayPatientGuideline);
                         break;
                         #endregion android
                 }
@@ -447,8 +446,7 @@ namespace ReimbursementApp.Pages
             }
             catch (Exception)
             {
-                int number = 0;
-                return number;
+                return 0;
             }
         }
 

@@ -369,15 +369,14 @@ namespace ReimbursementApp.Pages
             {
                 var myWebView = sender as WebView;
                 var asset = myWebView.BindingContext as Asset;
-                var key = "UserType";
                 // UserType is read from the MonkeyCache barrel and is logged as whatever the cache
                 // returns, even if no value was stored.
-                var usertype = Barrel.Current.Get<string>(key);
+                var usertype = Barrel.Current.Get<string>("UserType");
 
                 var tracking = new Tracking
                 {
-                    DeviceType = string.Format("{0} - {1}", DeviceInfo.Platform.ToString(), DeviceInfo.Idiom.ToString()),
-                    DeviceModel = DeviceInfo.Model.ToString(),
+                    DeviceType = string.Format("{0} - {1}", DeviceInfo.Platform, DeviceInfo.Idiom),
+                    DeviceModel = DeviceInfo.Model,
                     AssetId = asset.AssetId,
                     UserType = usertype,
                     Logdate = DateTime.Now

@@ -33,8 +33,8 @@ namespace ReimbursementApp.Pages
                 {
                     ContentService contentService = new ContentService();
                     //get content from DB to compare content.
-                    MobileAPIResponse<PageContent> getPageContent = await contentService.GetPageContentItemByIdAsync(728);
-                    ContentDto contentDtoItem = await App.LocalDB.GetPageContentByIdAsync(728);
+                    MobileAPIResponse<PageContent> getPageContent = await contentService.GetPageContentItemByIdAsync((int)PageContentEnum.HelpPage);
+                    ContentDto contentDtoItem = await App.LocalDB.GetPageContentByIdAsync((int)PageContentEnum.HelpPage);
                     if (getPageContent.Status == Status.Ok)
                     {
                         // An existing row is overwritten whenever the fetch succeeds with data; no
@@ -56,7 +56,7 @@ namespace ReimbursementApp.Pages
                         }
                     }
                 }
-                ContentDto contentDto = await App.LocalDB.GetPageContentByIdAsync(728);
+                ContentDto contentDto = await App.LocalDB.GetPageContentByIdAsync((int)PageContentEnum.HelpPage);
                 // Reads back from the local store even after a fresh fetch, so online and offline
                 // paths render the same cached text; null means nothing was ever cached.
                 this.SupportHTMLView.Text = contentDto!=null?contentDto.Text:"<h3> Please connect to the internet! </h3>";

@@ -23,11 +23,9 @@ namespace ReimbursementApp.Services
 
             if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
             {
-                Dictionary<string, string> queryParameters = null;
-                string endPointUrl = GetEndpointUrl("/api/Committee/GetListOfCommittee", queryParameters);
+                string endPointUrl = GetEndpointUrl("/api/Committee/GetListOfCommittee");
                 // GetResource already catches download errors and reports them as Exception.
-                var returnData = GetResource<List<MemberInstitution>>(endPointUrl);
-                return returnData;
+                return GetResource<List<MemberInstitution>>(endPointUrl);
             }
             return new MobileAPIResponse<List<MemberInstitution>>(null, Status.ConnectivityIssue, "");
 
@@ -44,8 +42,7 @@ namespace ReimbursementApp.Services
 
                 if (Model.Connection.IsInternetEnabled())
                 {
-                    Dictionary<string, string> queryParameters = null;
-                    string endPointUrl = GetEndpointUrl("/api/Common/GetAllMemberInstitutions", queryParameters);
+                    string endPointUrl = GetEndpointUrl("/api/Common/GetAllMemberInstitutions");
                     // A failed download comes back as Status.Exception from the base class, not as
                     // UnknownIssue.
                     return await GetResourceAsync<List<MemberInstitution>>(endPointUrl);

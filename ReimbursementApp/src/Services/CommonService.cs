@@ -21,7 +21,7 @@ namespace ReimbursementApp.Services
             if (Model.Connection.IsInternetEnabled())
             {
                 Dictionary<string, string> queryParameters = new Dictionary<string, string>();
-                queryParameters.Add("name",Convert.ToString(name));
+                queryParameters.Add("name",name);
                 string endPointUrl = GetEndpointUrl("/api/Common/GetSiteConfigValueByName", queryParameters);
                 return await GetResourceAsync<SiteConfiguration>(endPointUrl);
             }

@@ -16,13 +16,11 @@ namespace ReimbursementApp.Services
             {
                 // The page id is added by hand after the access-key segment instead of through the
                 // query dictionary.
-                string strPath = string.Format("/api/PageContent/GetPageContent");
-                string endPointUrl = GetEndpointUrl(strPath);
+                string endPointUrl = GetEndpointUrl("/api/PageContent/GetPageContent");
                 endPointUrl = string.Format("{0}?pageid={1}", endPointUrl, pageId);
                 // Returns the base class response unchanged, so download failures come back as
                 // Status.Exception.
-                var returnData = GetResource<String>(endPointUrl);
-                return returnData;
+                return GetResource<String>(endPointUrl);
             }
             else
             {

@@ -19,13 +19,10 @@ namespace ReimbursementApp.Services
         /// </summary>
         public MobileAPIResponse<List<Reimbursement>> GetReimbursementList()
         {
-            var networkAccess = Xamarin.Essentials.Connectivity.NetworkAccess;
-            List<Reimbursement> reimbursements = new List<Reimbursement>();
             if (Connection.IsInternetEnabled())
             {
                 string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfReimbursementPlans");
-                var returnData = GetResource<List<Reimbursement>>(endpointUrl);
-                return returnData;
+                return GetResource<List<Reimbursement>>(endpointUrl);
             }
             else
             {
@@ -50,15 +47,12 @@ namespace ReimbursementApp.Services
         {
             try
             {
-                var networkAccess = Xamarin.Essentials.Connectivity.NetworkAccess;
-                List<Reimbursement> reimbursements = new List<Reimbursement>();
                 if (Connection.IsInternetEnabled())
                 {
                     string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfReimbursementByDrugs");
                     // Returns the base class response unchanged, so a failed download keeps its
                     // Exception status.
-                    var returnData = GetResource<List<Reimbursement>>(endpointUrl);
-                    return returnData;
+                    return GetResource<List<Reimbursement>>(endpointUrl);
                 }
                 else
                 {
@@ -94,12 +88,10 @@ namespace ReimbursementApp.Services
 
             try
             {
-                var networkAccess = Xamarin.Essentials.Connectivity.NetworkAccess;
                 if (Connection.IsInternetEnabled())
                 {
                     string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfReimbursementAsset");
-                    var returnData = GetResource<List<Reimbursement>>(endpointUrl);
-                    return returnData;
+                    return GetResource<List<Reimbursement>>(endpointUrl);
                 }
                 else
                 {
@@ -128,13 +120,11 @@ namespace ReimbursementApp.Services
         {
             try
             {
-                var networkAccess = Xamarin.Essentials.Connectivity.NetworkAccess;
 
                 if (Connection.IsInternetEnabled())
                 {
                     string endpointUrl = GetEndpointUrl("/api/Reimbursement/GetListOfPublishAssets");
-                    var returnData = GetResource<List<Asset>>(endpointUrl);
-                    return returnData;
+                    return GetResource<List<Asset>>(endpointUrl);
                 }
                 else
                 {

@@ -19,14 +19,13 @@ namespace ReimbursementApp.Services
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
             {
-                // The one shared client, so each call does not leave a connection behind.
-                var httpClient = client;
                 var requestUri = GetEndpointUrl("/api/Tracking/SetReimbursementTracker");
 
                 var _request = new HttpRequestMessage(HttpMethod.Post, requestUri);
                 _request.Content = new StringContent(JsonConvert.SerializeObject(_tracking), Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = await httpClient.SendAsync(_request);
+                // The one shared client, so each call does not leave a connection behind.
+                HttpResponseMessage response = await client.SendAsync(_request);
                 switch (response.StatusCode)
                 {
                     case (HttpStatusCode.OK): return JsonConvert.DeserializeObject<TrackingResult>(await response.Content.ReadAsStringAsync());

@@ -189,11 +189,10 @@ namespace ReimbursementApp.ViewModels
                 // Url in the browser. Launching is not awaited.
                 return new Command<Asset>((asset) =>
                 {
-                    var ut = "UserType";
-                    var UserType = Barrel.Current.Get<string>(key: ut);
+                    var UserType = Barrel.Current.Get<string>(key: "UserType");
                     var tracking = new Tracking
                     {
-                        DeviceType = $"{DeviceInfo.Platform.ToString()} - {DeviceInfo.Idiom.ToString()}",
+                        DeviceType = $"{DeviceInfo.Platform} - {DeviceInfo.Idiom}",
                         AssetId = asset.AssetId,
                         UserType = UserType,
                         Logdate = DateTime.Now

@@ -84,13 +84,12 @@ namespace ReimbursementApp.ViewModels
             {
                 return new Command<Asset>((asset) =>
                 {
-                    var ut = "UserType";
-                    var UserType = Barrel.Current.Get<string>(key: ut);
+                    var UserType = Barrel.Current.Get<string>(key: "UserType");
                     // Unlike the bookmark view, this record also stores the device model.
                     var tracking = new Tracking
                     {
-                        DeviceType = $"{DeviceInfo.Platform.ToString()} - {DeviceInfo.Idiom.ToString()}",
-                        DeviceModel = DeviceInfo.Model.ToString(),
+                        DeviceType = $"{DeviceInfo.Platform} - {DeviceInfo.Idiom}",
+                        DeviceModel = DeviceInfo.Model,
                         AssetId = asset.AssetId,
                         UserType = UserType,
                         Logdate = DateTime.Now

@@ -30,8 +30,8 @@ namespace ReimbursementApp.ViewModels
         }
         #region process list with bookmarks 
         /// <summary>
-        /// Does not clear SearchResults, so repeated calls add the programs again. listedAssetIds is
-        /// never used here, so there is no check for duplicates.
+        /// Does not clear SearchResults, so repeated calls add the programs again; there is no check
+        /// for duplicates.
         /// </summary>
         public async Task ProcessReimbursementSearchViewModelAsync()
         {
@@ -42,12 +42,10 @@ namespace ReimbursementApp.ViewModels
                 AssetDatarow = AssetData.Count();
                 var AssetProgram = AssetData.Where(a => a.AssetType == "Program");
                 var Bookmarks = await App.LocalDB.GetBookmarksList();
-                var listedAssetIds = new List<int>();
                 foreach (var asset in AssetProgram)
                 {
                     // Only the name is cleaned here; the description keeps its HTML.
                     asset.ProgramName = EntityToUnicode(StripTagsRegexCompiled(asset.ProgramName));
-                    asset.Description =asset.Description;
                     var isBookmarked = Bookmarks.Any(a => a.AssetId == asset.AssetId);
                     asset.IsBookmark = isBookmarked;
                     var res = new ReimbursementListItem

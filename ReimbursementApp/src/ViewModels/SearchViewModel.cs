@@ -34,11 +34,10 @@ namespace ReimbursementApp.ViewModels
             int reimbursementsDataRow = 0;
             try
             {
-                string data_CachingKey = "ReimbursementDiseaseData";
                 // The cache key here differs from the "ReimbursementData" key read by
                 // ReimbursementService; a missing entry leaves reimbursementsData null, so Count()
                 // throws and the error is only logged.
-                var reimbursementsData = MonkeyCache.FileStore.Barrel.Current.Get<List<Reimbursement>>(data_CachingKey);
+                var reimbursementsData = MonkeyCache.FileStore.Barrel.Current.Get<List<Reimbursement>>("ReimbursementDiseaseData");
                 reimbursementsDataRow = reimbursementsData.Count();
                 List<DB.Dto.BookmarksDto> bookmarksDto = await App.LocalDB.GetBookmarksList();
 

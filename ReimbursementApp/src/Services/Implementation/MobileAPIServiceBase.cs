@@ -149,9 +149,7 @@ namespace ReimbursementApp.Services.Implementation
         {
             using (var wc = new System.Net.WebClient())
             {
-                var path = wc.DownloadData(url);
-                var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                return path;
+                return wc.DownloadData(url);
             }
 
         }
@@ -175,7 +173,7 @@ namespace ReimbursementApp.Services.Implementation
         {
             // Only the values are joined with "/", so a single access key becomes one path
             // segment.
-            return string.Join("/", from p in queryParameters select string.Format("{0}", p.Value));
+            return string.Join("/", from p in queryParameters select p.Value);
         }
 
         string ToQueryString(Dictionary<string, string> queryParameters)

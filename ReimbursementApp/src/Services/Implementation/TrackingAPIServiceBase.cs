@@ -105,7 +105,7 @@ namespace ReimbursementApp.Services.Implementation
         {
             // Keys are dropped and only values are joined with "/". The single accessKey entry
             // therefore yields just the key itself, e.g. "K".
-            return string.Join("/", queryParameters.Select(p => $"{p.Value}"));
+            return string.Join("/", queryParameters.Select(p => p.Value));
         }
 
      
